@@ -1,0 +1,17 @@
+using System;
+using System.Globalization;
+
+namespace nTrackAnnotator.Common
+{
+    /// <summary>
+    /// Tests whether text parses as a 32-bit integer under the current culture.
+    /// </summary>
+    public class Validator
+    {
+        public bool IsNumeric(string val, NumberStyles NumberStyle)
+        {
+            Int32 result;
+            return Int32.TryParse(val, NumberStyle, CultureInfo.CurrentCulture, out result);
+        }
+    }
+}
