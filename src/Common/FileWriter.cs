@@ -89,7 +89,7 @@ namespace nTrackAnnotator.Common
             {
                 // Errors are logged and swallowed, so callers cannot tell a failed write from a
                 // successful one.
-                Log.Logger.Error("FileWriter.cs (WriteGeneRegions(List<GeneRegion> geneRegions)): Exception - ", ex);
+                Log.Logger.Error("FileWriter.cs (WriteSequence(List<Sequence> genesList)): Exception - ", ex);
             }
         }
 

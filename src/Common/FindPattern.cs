@@ -72,38 +72,53 @@ namespace nTrackAnnotator.Common
                                 }
                                 else
                                 {
-                                    // A mismatch ends the current run; any partial repeat in temp
-                                    // is not cleared here.
+                                    // A mismatch ends the current run and drops any partial
+                                    // repeat in temp.
                                     startPos++;
                                     if (result.Length >= len)
                                     {
                                         seq = new Sequence();
-                                        // startPos already counts the mismatching character, e.g.
-                                        // startPos 11 with a 6-long run gives Start 5 and End 10.
-                                        seq.StartIndex = startPos - result.Length;
-                                        seq.EndIndex = startPos - 1;
+                                        // startPos already counts the partial repeat and the
+                                        // mismatching character, e.g. startPos 11 with a 6-long run
+                                        // and no partial repeat gives Start 5 and End 10.
+                                        seq.StartIndex = startPos - temp.Length - result.Length;
+                                        seq.EndIndex = startPos - temp.Length - 1;
                                         seq.GeneSeq = result.ToString();
                                         seqList.Add(seq);
                                     }                                   
                                     result = new StringBuilder();
+                                    temp = new StringBuilder();
+                                    index = 0;
+                                    // The mismatching character may begin the next run.
+                                    if (ch.Equals(ptrn[0]))
+                                    {
+                                        temp.Append(ptrn[0]);
+                                        index++;
+                                    }
                                 }          
                             }
                         }
                     }
                 }
-                // Flushes a run that reaches the end of the file, where no mismatch closes it.
+                // Flushes a run that reaches the end of the file, where no mismatch closes it; a last
+                // whole repeat that no character followed is committed first.
+                if (index == ptrn.Length)
+                {
+                    result.Append(temp.ToString());
+                    temp = new StringBuilder();
+                }
                 if (result.Length >= len)
                 {
                     seq = new Sequence();
-                    seq.StartIndex = startPos - result.Length;
-                    seq.EndIndex = startPos - 1;
+                    seq.StartIndex = startPos - temp.Length - result.Length + 1;
+                    seq.EndIndex = startPos - temp.Length;
                     seq.GeneSeq = result.ToString();
                     seqList.Add(seq);
                 }
             }
             catch (Exception ex)
             {
-                Log.Logger.Error("FindPattern.cs (SearchPattern(string sourceFile, int len, string firstString, string secondString)): Exception - ", ex);
+                Log.Logger.Error("FindPattern.cs (SearchPatternByRepeatPattern(string sourceFile, string pattern, int length)): Exception - ", ex);
                 // Rethrowing with "throw ex" resets the stack trace to this method.
                 throw ex;
             }
@@ -201,7 +216,7 @@ namespace nTrackAnnotator.Common
                         }
                     }
                     // Adds the last group, which no name change ever closes.
-                    if (tempGeneRegions.Count > 0)
+                    if (tempGeneRegions != null && tempGeneRegions.Count > 0)
                     {
                         geneRegionList = new GeneRegionList();
                         geneRegionList.GeneRegionListType = temp;
@@ -402,19 +417,19 @@ namespace nTrackAnnotator.Common
                         }
                     }
                 }
-                // Closes a run still open at end of file.
+                // Closes a run still open at end of file; startPos is its last base.
                 if (result.Length >= length)
                 {
                     seq = new Sequence();
-                    seq.StartIndex = startPos - result.Length;
-                    seq.EndIndex = startPos - 1;
+                    seq.StartIndex = startPos - result.Length + 1;
+                    seq.EndIndex = startPos;
                     seq.GeneSeq = result.ToString();
                     seqList.Add(seq);
                 }
             }
             catch (Exception ex)
             {
-                Log.Logger.Error("FindPattern.cs (SearchPattern(string sourceFile, int len, string firstString, string secondString)): Exception - ", ex);
+                Log.Logger.Error("FindPattern.cs (SearchPatternByDiNucl(string sourceFile, int length, List<string> selectedNucleotide)): Exception - ", ex);
                 throw ex;
             }
             return seqList;

@@ -1,0 +1,21 @@
+using nTrackAnnotator.Common;
+using System.IO;
+using Xunit;
+
+namespace nTrackAnnotator.Tests
+{
+    public class FileWriterTests
+    {
+        [Fact]
+        public void FileIsInUseOnlyWhileAnotherHandleHoldsIt()
+        {
+            string path = FindPatternTests.WriteFile("x");
+            using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.None))
+            {
+                Assert.True(FileWriter.IsFileinUse(path));
+            }
+            Assert.False(FileWriter.IsFileinUse(path));
+            Assert.False(FileWriter.IsFileinUse(path + ".missing"));
+        }
+    }
+}
