@@ -62,7 +62,8 @@ namespace nTrackAnnotator
                 List<GeneRegionList> regions = FindPattern.GetRegionPatternWithIntron(annotation, Convert.ToInt32(args[4]), Convert.ToInt32(args[5]));
 
                 string targetFolder = ConfigurationManager.AppSettings["TargetFolder"];
-                foreach (SequenceList labelled in FindPattern.GetFinalGeneRegionsResult(sequenceLists, regions))
+                List<SequenceList> labelledLists = FindPattern.GetFinalGeneRegionsResult(sequenceLists, regions);
+                foreach (SequenceList labelled in labelledLists)
                 {
                     FileWriter.FileName = Path.Combine(targetFolder, Path.GetFileNameWithoutExtension(labelled.SequenceFileName) + ".csv");
                     FileWriter.WriteSequence(labelled.Sequences);
@@ -74,7 +75,7 @@ namespace nTrackAnnotator
                     FileWriter.WriteGeneRegions(regionList.GeneRegions);
                     Report(regionList.GeneRegions.Count);
                 }
-                foreach (SequenceList sequenceList in sequenceLists.Where(s => !regions.Any(r => s.SequenceFileName.Contains(r.GeneRegionListType))))
+                foreach (SequenceList sequenceList in sequenceLists.Where(s => !labelledLists.Any(l => l.SequenceFileName == s.SequenceFileName)))
                 {
                     Console.WriteLine("No region group matches " + sequenceList.SequenceFileName);
                 }
