@@ -87,9 +87,10 @@ namespace nTrackAnnotator.Common
             }
             catch (Exception ex)
             {
-                // Errors are logged and swallowed, so callers cannot tell a failed write from a
+                // Errors are logged and rethrown, so callers can tell a failed write from a
                 // successful one.
                 Log.Logger.Error("FileWriter.cs (WriteSequence(List<Sequence> genesList)): Exception - ", ex);
+                throw;
             }
         }
 
@@ -132,6 +133,7 @@ namespace nTrackAnnotator.Common
             catch (Exception ex)
             {
                 Log.Logger.Error("FileWriter.cs (WriteGeneRegions(List<GeneRegion> geneRegions)): Exception - ", ex);
+                throw;
             }
         }
 

@@ -42,6 +42,9 @@ namespace nTrackAnnotator.Common
                     {
                         for (int i = 0; i < count; i++)
                         {
+                            // The carriage returns of Windows line endings are not positions.
+                            if (currentChar[i].Equals('\r'))
+                                continue;
                             // Input is uppercased per character, so pattern must already be
                             // uppercase to match.
                             char ch = currentChar[i].ToString().ToUpper().ToArray()[0];
@@ -87,14 +90,12 @@ namespace nTrackAnnotator.Common
                                         seqList.Add(seq);
                                     }                                   
                                     result = new StringBuilder();
-                                    temp = new StringBuilder();
-                                    index = 0;
-                                    // The mismatching character may begin the next run.
-                                    if (ch.Equals(ptrn[0]))
-                                    {
-                                        temp.Append(ptrn[0]);
-                                        index++;
-                                    }
+                                    // The next run begins with the longest end of the partial
+                                    // repeat and the mismatching character that begins the
+                                    // pattern, e.g. "AA" and "A" keep "AA" for "AAT".
+                                    string tail = temp.ToString() + ch;
+                                    index = Enumerable.Range(1, tail.Length).Select(k => tail.Substring(k)).First(t => pattern.StartsWith(t, StringComparison.Ordinal)).Length;
+                                    temp = new StringBuilder(tail.Substring(tail.Length - index));
                                 }          
                             }
                         }
@@ -257,6 +258,9 @@ namespace nTrackAnnotator.Common
                     {
                         for (int i = 0; i < count; i++)
                         {
+                            // The carriage returns of Windows line endings are not positions.
+                            if (currentChar[i].Equals('\r'))
+                                continue;
                             char ch = currentChar[i].ToString().ToUpper().ToArray()[0];
 
                             // Each case compares only the first character of each selection,
@@ -476,9 +480,11 @@ namespace nTrackAnnotator.Common
                                         geneRegion.Strand = region.Strand;
                                         geneRegion.Annotation = "Promoter";
                                         // Promoter is the promoterLength bases before the gene
-                                        // start, e.g. start 1000 and 200 gives 800 to 999.
-                                        geneRegion.StartIndex = region.StartIndex - promoterLength;
-                                        geneRegion.EndIndex = region.StartIndex - 1;
+                                        // start, e.g. start 1000 and 200 gives 800 to 999; on the
+                                        // minus strand the gene starts at its end, so end 5000
+                                        // gives 5001 to 5200.
+                                        geneRegion.StartIndex = region.Strand.Equals("-") ? region.EndIndex + 1 : region.StartIndex - promoterLength;
+                                        geneRegion.EndIndex = region.Strand.Equals("-") ? region.EndIndex + promoterLength : region.StartIndex - 1;
                                         newRegionsList.Add(geneRegion);
                                     }
 
@@ -490,9 +496,9 @@ namespace nTrackAnnotator.Common
                                         geneRegion.Strand = region.Strand;
                                         geneRegion.Annotation = "Downstream Regulatory Region";
                                         // Downstream region, e.g. end 5000 and 300 gives 5001 to
-                                        // 5300.
-                                        geneRegion.StartIndex = region.EndIndex + 1;
-                                        geneRegion.EndIndex = region.EndIndex + regulatoryLength;
+                                        // 5300; on the minus strand it lies before the start.
+                                        geneRegion.StartIndex = region.Strand.Equals("-") ? region.StartIndex - regulatoryLength : region.EndIndex + 1;
+                                        geneRegion.EndIndex = region.Strand.Equals("-") ? region.StartIndex - 1 : region.EndIndex + regulatoryLength;
                                         newRegionsList.Add(geneRegion);
                                     }
                                     start = true;
@@ -500,11 +506,13 @@ namespace nTrackAnnotator.Common
                                 }
                                 else if (region.Annotation.ToLower().Equals("exon"))
                                 {
-                                    if (start)
+                                    // An exon that goes back against the strand's order begins
+                                    // the gene's next transcript.
+                                    if (start || (region.Strand.Equals("+") ? region.StartIndex <= preSeqPos : region.EndIndex >= startSeqPos))
                                     {
                                         start = false;
-                                        // The first exon after a gene only records its bounds;
-                                        // introns lie between consecutive exons.
+                                        // The first exon of a gene or transcript only records its
+                                        // bounds; introns lie between consecutive exons.
                                         preSeqPos = region.EndIndex;
                                         startSeqPos = region.StartIndex;
                                         newRegionsList.Add(region);

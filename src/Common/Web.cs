@@ -13,13 +13,13 @@ namespace nTrackAnnotator.Common
         {
             // The totals are always zero, so these values are cumulative bytes since the interface
             // started, not rates.
-            int sent = 0, recievd = 0;
+            long sent = 0, recievd = 0;
             int totSnt = 0, totRecvd = 0;
 
             // Only the first interface is read; throws when the machine has none.
             IPv4InterfaceStatistics stats = NetworkInterface.GetAllNetworkInterfaces()[0].GetIPv4Statistics();
-            sent = (int)(stats.BytesSent - totSnt) * 8 / 1024; // Kbps
-            recievd = (int)(stats.BytesReceived - totRecvd) * 8 / 1024; // Kbps
+            sent = (stats.BytesSent - totSnt) * 8 / 1024; // Kbps
+            recievd = (stats.BytesReceived - totRecvd) * 8 / 1024; // Kbps
 
             return "Network Activity"
              + "\nSent: " + sent + "Kbps"

@@ -17,7 +17,9 @@ namespace nTrackAnnotator.Tests
             "NC_000001.11\tBestRefSeq\texon\t1500\t2000\t.\t+\t.\tID=exon-2;Dbxref=GeneID:111;gene=ABC\n" +
             "NC_000002.12\tBestRefSeq\tgene\t300\t900\t.\t-\t.\tID=gene-XYZ;Dbxref=GeneID:222;gene=XYZ\n" +
             "NC_000002.12\tBestRefSeq\texon\t700\t900\t.\t-\t.\tID=exon-3;Dbxref=GeneID:222;gene=XYZ\n" +
-            "NC_000002.12\tBestRefSeq\texon\t300\t400\t.\t-\t.\tID=exon-4;Dbxref=GeneID:222;gene=XYZ\n";
+            "NC_000002.12\tBestRefSeq\texon\t300\t400\t.\t-\t.\tID=exon-4;Dbxref=GeneID:222;gene=XYZ\n" +
+            "NC_000002.12\tBestRefSeq\texon\t800\t900\t.\t-\t.\tID=exon-5;Dbxref=GeneID:222;gene=XYZ\n" +
+            "NC_000002.12\tBestRefSeq\texon\t300\t350\t.\t-\t.\tID=exon-6;Dbxref=GeneID:222;gene=XYZ\n";
 
         public static string WriteFile(string content)
         {
@@ -45,6 +47,8 @@ namespace nTrackAnnotator.Tests
         [InlineData(">h\nGGCACACA", "CA", 3, "3-8 CACACA")]
         [InlineData(">h\nGGCACA\nCAGG\n", "CA", 3, "3-8 CACACA")]
         [InlineData(">h\nTTCACAGCAGCAGCATT\n", "CAG", 3, "5-13 CAGCAGCAG")]
+        [InlineData(">h\nGGAAATAATAATGG\n", "AAT", 3, "4-12 AATAATAAT")]
+        [InlineData(">h\r\nGGCACA\r\nCAGG\r\n", "CA", 3, "3-8 CACACA")]
         public void RepeatFinderPlacesEachRunFromTheFirstBase(string content, string motif, int repeats, string expected)
         {
             Assert.Equal(expected, Hits(FindPattern.SearchPatternByRepeatPattern(WriteFile(content), motif, repeats)));
@@ -54,6 +58,7 @@ namespace nTrackAnnotator.Tests
         [InlineData(">h\nGGAAAATT\n", "A", "3-6 AAAA")]
         [InlineData(">h\nGGAAAA\n", "A", "3-6 AAAA")]
         [InlineData(">h\nGGAT\nATAGG\n", "AT", "3-7 ATATA")]
+        [InlineData(">h\r\nGGAT\r\nATAGG\r\n", "AT", "3-7 ATATA")]
         [InlineData(">h\nGGAAAtAcG\n", "ACT", "3-8 AAATAC")]
         [InlineData(">h\nGAAACGTTCG\n", "ACGT", "1-10 GAAACGTTCG")]
         [InlineData(">h\nGGAAATTGG\n", "A", "")]
@@ -71,8 +76,9 @@ namespace nTrackAnnotator.Tests
             Assert.Equal(2, regions.Count);
             Assert.Equal("NC_000001:Promoter 900-999 111 ABC +;Downstream Regulatory Region 2001-2050 111 ABC +;"
                 + "Exon 1000-1200 111 ABC +;Intron 1201-1499 111 ABC +;Exon 1500-2000 111 ABC +", Regions(regions[0]));
-            Assert.Equal("NC_000002:Promoter 200-299 222 XYZ -;Downstream Regulatory Region 901-950 222 XYZ -;"
-                + "Exon 700-900 222 XYZ -;Intron 401-699 222 XYZ -;Exon 300-400 222 XYZ -", Regions(regions[1]));
+            Assert.Equal("NC_000002:Promoter 901-1000 222 XYZ -;Downstream Regulatory Region 250-299 222 XYZ -;"
+                + "Exon 700-900 222 XYZ -;Intron 401-699 222 XYZ -;Exon 300-400 222 XYZ -;"
+                + "Exon 800-900 222 XYZ -;Intron 351-799 222 XYZ -;Exon 300-350 222 XYZ -", Regions(regions[1]));
         }
 
         [Fact]

@@ -10,7 +10,7 @@ namespace nTrackAnnotator.Tests
         public void NetworkStatusIsReadFromTheMachine()
         {
             Assert.Equal(NetworkInterface.GetIsNetworkAvailable(), Web.IsNetworkAvailable());
-            Assert.Matches(@"^Network Activity\nSent: -?\d+Kbps\nReceived: -?\d+Kbps$", Web.GetNetworkInfo());
+            Assert.Matches(@"^Network Activity\nSent: \d+Kbps\nReceived: \d+Kbps$", Web.GetNetworkInfo());
         }
     }
 }
