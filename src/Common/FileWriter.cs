@@ -15,7 +15,7 @@ namespace nTrackAnnotator.Common
         /// Returns true only when an existing file cannot be opened exclusively; a missing file
         /// counts as not in use.
         /// </summary>
-        public static bool IsFileinUse(string fileName)
+        public static bool IsFileInUse(string fileName)
         {
             FileStream fStream = null;
             FileInfo file = new FileInfo(fileName);
@@ -28,7 +28,7 @@ namespace nTrackAnnotator.Common
             }
             catch (IOException)
             {
-                Log.Logger.Info("FileWriter.cs (IsFileinUse(string fileName)): Warning - File is in use.");
+                Log.Logger.Info("FileWriter.cs (IsFileInUse(string fileName)): Warning - File is in use.");
                 return true;
             }
             finally
@@ -46,7 +46,7 @@ namespace nTrackAnnotator.Common
             try
             {
                 //Creates TargetFolder if not found
-                string targetFolder = System.Configuration.ConfigurationManager.AppSettings["TargetFolder"];
+                string targetFolder = ConfigurationManager.AppSettings["TargetFolder"];
                 if (!Directory.Exists(targetFolder))
                     Directory.CreateDirectory(targetFolder);
                 
@@ -57,7 +57,7 @@ namespace nTrackAnnotator.Common
 
                 // Polls every two seconds with no upper limit, so a file held open elsewhere
                 // stalls this call indefinitely.
-                while (IsFileinUse(FileName))
+                while (IsFileInUse(FileName))
                     System.Threading.Thread.Sleep(2000);
 
                 if (genesList.Count > 0)
@@ -100,14 +100,14 @@ namespace nTrackAnnotator.Common
             try
             {
                 //Creates TargetFolder if not found
-                string targetFolder = System.Configuration.ConfigurationManager.AppSettings["TargetFolder"];
+                string targetFolder = ConfigurationManager.AppSettings["TargetFolder"];
                 if (!Directory.Exists(targetFolder))
                     Directory.CreateDirectory(targetFolder);
 
                 if (File.Exists(FileName))
                     File.Delete(FileName);
 
-                while (IsFileinUse(FileName))
+                while (IsFileInUse(FileName))
                     System.Threading.Thread.Sleep(2000);
 
                 if (geneRegions.Count > 0)
@@ -117,7 +117,7 @@ namespace nTrackAnnotator.Common
                     sb.AppendLine(@"Start,End,Type,Operator,Description");
                     foreach (GeneRegion gR in geneRegions)
                     {
-                        sb.AppendFormat("{0},{1},{2},{3},{4}\n", gR.StartIndex.ToString(), gR.EndIndex.ToString(), gR.Annotation, gR.Strand, gR.Symbol);
+                        sb.AppendFormat("{0},{1},{2},{3},{4}\n", gR.StartIndex, gR.EndIndex, gR.Annotation, gR.Strand, gR.Symbol);
                     }
                     using (StreamWriter sw = new StreamWriter(FileName, true))
                     {

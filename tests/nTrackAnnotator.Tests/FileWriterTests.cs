@@ -12,10 +12,10 @@ namespace nTrackAnnotator.Tests
             string path = FindPatternTests.WriteFile("x");
             using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.None))
             {
-                Assert.True(FileWriter.IsFileinUse(path));
+                Assert.True(FileWriter.IsFileInUse(path));
             }
-            Assert.False(FileWriter.IsFileinUse(path));
-            Assert.False(FileWriter.IsFileinUse(path + ".missing"));
+            Assert.False(FileWriter.IsFileInUse(path));
+            Assert.False(FileWriter.IsFileInUse(path + ".missing"));
         }
     }
 }
