@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using System.Globalization;
 using System.Linq;
 using System.Threading;
 
@@ -30,9 +29,6 @@ namespace nTrackAnnotator.Common
                 StringBuilder result = new StringBuilder();
                 StringBuilder temp = new StringBuilder();
 
-                //Converts patterns into an array of chars
-                char[] ptrn = pattern.ToArray();
-
                 using (StreamReader streamReader = new StreamReader(sourceFile))
                 {
                     int count = 0;
@@ -47,19 +43,19 @@ namespace nTrackAnnotator.Common
                                 continue;
                             // Input is uppercased per character, so pattern must already be
                             // uppercase to match.
-                            char ch = currentChar[i].ToString().ToUpper().ToArray()[0];
+                            char ch = char.ToUpper(currentChar[i]);
 
                             // A full repeat of the pattern is committed to result only when the
                             // next character arrives.
-                            if (index == ptrn.Length)
+                            if (index == pattern.Length)
                             {
                                 index = 0;
                                 result.Append(temp.ToString());
                                 temp = new StringBuilder();
                             }
-                            if (ch.Equals(ptrn[index]))
+                            if (ch.Equals(pattern[index]))
                             {
-                                temp.Append(ptrn[index]);
+                                temp.Append(pattern[index]);
                                 index++;
                                 startPos++;  
                             }
@@ -103,7 +99,7 @@ namespace nTrackAnnotator.Common
                 }
                 // Flushes a run that reaches the end of the file, where no mismatch closes it; a last
                 // whole repeat that no character followed is committed first.
-                if (index == ptrn.Length)
+                if (index == pattern.Length)
                 {
                     result.Append(temp.ToString());
                     temp = new StringBuilder();
@@ -141,7 +137,6 @@ namespace nTrackAnnotator.Common
 
             GeneRegion geneRegion = null;
             GeneRegionList geneRegionList = null;
-            StringBuilder result = new StringBuilder();
 
             List<GeneRegion> tempGeneRegions = null;
             List<GeneRegionList> regionList = null;
@@ -181,8 +176,6 @@ namespace nTrackAnnotator.Common
                                 // the previous feature.
                                 if (fields[8].Contains("gene="))
                                 {
-
-                                    geneId = string.Empty;
                                     // Commas become semicolons so the attribute cut below stops at
                                     // either separator.
                                     fields[8] = fields[8].Replace(',', ';');
@@ -261,16 +254,16 @@ namespace nTrackAnnotator.Common
                             // The carriage returns of Windows line endings are not positions.
                             if (currentChar[i].Equals('\r'))
                                 continue;
-                            char ch = currentChar[i].ToString().ToUpper().ToArray()[0];
+                            char ch = char.ToUpper(currentChar[i]);
 
                             // Each case compares only the first character of each selection,
                             // uppercased.
                             switch (selectedNucleotide.Count)
                             {
                                 case 1:
-                                    if (ch.Equals(selectedNucleotide[0].ToUpper().ToArray()[0]))
+                                    if (ch.Equals(char.ToUpper(selectedNucleotide[0][0])))
                                     {
-                                        result.Append(selectedNucleotide[0].ToUpper().ToArray()[0]);
+                                        result.Append(ch);
                                         startPos++;
                                         // continue skips the newline and run-closing logic for
                                         // matching characters.
@@ -299,15 +292,15 @@ namespace nTrackAnnotator.Common
                                     break;
 
                                 case 2:
-                                    if (ch.Equals(selectedNucleotide[0].ToUpper().ToArray()[0]))                                    
+                                    if (ch.Equals(char.ToUpper(selectedNucleotide[0][0])))                                    
                                     {
-                                        result.Append(selectedNucleotide[0].ToUpper().ToArray()[0]);
+                                        result.Append(ch);
                                         startPos++;
                                         continue;
                                     }
-                                    if (ch.Equals(selectedNucleotide[1].ToUpper().ToArray()[0]))
+                                    if (ch.Equals(char.ToUpper(selectedNucleotide[1][0])))
                                     {
-                                        result.Append(selectedNucleotide[1].ToUpper().ToArray()[0]);
+                                        result.Append(ch);
                                         startPos++;
                                         continue;
                                     }                                    
@@ -333,21 +326,21 @@ namespace nTrackAnnotator.Common
                                     }
                                     break;
                                 case 3:
-                                    if (ch.Equals(selectedNucleotide[0].ToUpper().ToArray()[0]))
+                                    if (ch.Equals(char.ToUpper(selectedNucleotide[0][0])))
                                     {
-                                        result.Append(selectedNucleotide[0].ToUpper().ToArray()[0]);
+                                        result.Append(ch);
                                         startPos++;
                                         continue;
                                     }
-                                    if (ch.Equals(selectedNucleotide[1].ToUpper().ToArray()[0]))
+                                    if (ch.Equals(char.ToUpper(selectedNucleotide[1][0])))
                                     {
-                                        result.Append(selectedNucleotide[1].ToUpper().ToArray()[0]);
+                                        result.Append(ch);
                                         startPos++;
                                         continue;
                                     }
-                                    if (ch.Equals(selectedNucleotide[2].ToUpper().ToArray()[0]))
+                                    if (ch.Equals(char.ToUpper(selectedNucleotide[2][0])))
                                     {
-                                        result.Append(selectedNucleotide[2].ToUpper().ToArray()[0]);
+                                        result.Append(ch);
                                         startPos++;
                                         continue;
                                     }                                    
@@ -373,24 +366,24 @@ namespace nTrackAnnotator.Common
                                     }
                                     break;
                                 case 4:
-                                    if (ch.Equals(selectedNucleotide[0].ToUpper().ToArray()[0]))
+                                    if (ch.Equals(char.ToUpper(selectedNucleotide[0][0])))
                                     {
-                                        result.Append(selectedNucleotide[0].ToUpper().ToArray()[0]);
+                                        result.Append(ch);
                                         startPos++;
                                     }
-                                    else if (ch.Equals(selectedNucleotide[1].ToUpper().ToArray()[0]))
+                                    else if (ch.Equals(char.ToUpper(selectedNucleotide[1][0])))
                                     {
-                                        result.Append(selectedNucleotide[1].ToUpper().ToArray()[0]);
+                                        result.Append(ch);
                                         startPos++;
                                     }
-                                    else if (ch.Equals(selectedNucleotide[2].ToUpper().ToArray()[0]))
+                                    else if (ch.Equals(char.ToUpper(selectedNucleotide[2][0])))
                                     {
-                                        result.Append(selectedNucleotide[2].ToUpper().ToArray()[0]);
+                                        result.Append(ch);
                                         startPos++;
                                     }
-                                    else if (ch.Equals(selectedNucleotide[3].ToUpper().ToArray()[0]))
+                                    else if (ch.Equals(char.ToUpper(selectedNucleotide[3][0])))
                                     {
-                                        result.Append(selectedNucleotide[3].ToUpper().ToArray()[0]);
+                                        result.Append(ch);
                                         startPos++;
                                     }
                                     else 
@@ -448,7 +441,6 @@ namespace nTrackAnnotator.Common
             long startSeqPos = 0;
             long preSeqPos = 0;
             bool start = true;            
-            string type = "Intron"; 
             string symbol = string.Empty;
 
             GeneRegionList finalRegionList = null;
@@ -460,13 +452,13 @@ namespace nTrackAnnotator.Common
                 if (listOfGeneRegions.Count > 0)
                 {
                     Log.Logger.Info("Gene Regions: ");
-                    foreach (GeneRegionList singlStrand in listOfGeneRegions)
+                    foreach (GeneRegionList regionList in listOfGeneRegions)
                     {
-                        if (singlStrand.GeneRegions.Count > 0)
+                        if (regionList.GeneRegions.Count > 0)
                         {
                             newRegionsList = new List<GeneRegion>();
 
-                            foreach (GeneRegion region in singlStrand.GeneRegions)
+                            foreach (GeneRegion region in regionList.GeneRegions)
                             {
                                 // Each gene resets the exon tracking so introns are never drawn
                                 // across two genes.
@@ -539,7 +531,7 @@ namespace nTrackAnnotator.Common
                                         tempRegion.Id = region.Id;
                                         tempRegion.Symbol = region.Symbol;
                                         tempRegion.Strand = region.Strand;
-                                        tempRegion.Annotation = Thread.CurrentThread.CurrentCulture.TextInfo.ToTitleCase(type);
+                                        tempRegion.Annotation = "Intron";
                                         newRegionsList.Add(tempRegion);
                                         newRegionsList.Add(region);
                                         startSeqPos = region.StartIndex;
@@ -554,19 +546,19 @@ namespace nTrackAnnotator.Common
                             finalRegionList = new GeneRegionList();
                             // The name is cut at the first dot, so that matching against sequence
                             // file names ignores any suffix.
-                            int dotIndex = singlStrand.GeneRegionListType.IndexOf(".");
-                            finalRegionList.GeneRegionListType = dotIndex >= 0 ? singlStrand.GeneRegionListType.Substring(0, dotIndex) : singlStrand.GeneRegionListType;
+                            int dotIndex = regionList.GeneRegionListType.IndexOf(".");
+                            finalRegionList.GeneRegionListType = dotIndex >= 0 ? regionList.GeneRegionListType.Substring(0, dotIndex) : regionList.GeneRegionListType;
                             finalRegionList.GeneRegions = newRegionsList;
                             newGeneRegionList.Add(finalRegionList);
 
-                            Log.Logger.Info(singlStrand.GeneRegionListType);
+                            Log.Logger.Info(regionList.GeneRegionListType);
                         }
                     }
                 }
             }
             catch (Exception ex)
             {
-                Log.Logger.Error("FindPattern.cs (GetRegionPatternWithIntron(List<GeneRegionList> listOfGeneRegions)): Exception - ", ex);
+                Log.Logger.Error("FindPattern.cs (GetRegionPatternWithIntron(List<GeneRegionList> listOfGeneRegions, int promoterLength, int regulatoryLength)): Exception - ", ex);
                 throw ex;
             }
             return newGeneRegionList;
