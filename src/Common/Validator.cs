@@ -8,10 +8,10 @@ namespace nTrackAnnotator.Common
     /// </summary>
     public class Validator
     {
-        public bool IsNumeric(string val, NumberStyles NumberStyle)
+        public bool IsNumeric(string val, NumberStyles numberStyle)
         {
             Int32 result;
-            return Int32.TryParse(val, NumberStyle, CultureInfo.CurrentCulture, out result);
+            return Int32.TryParse(val, numberStyle, CultureInfo.CurrentCulture, out result);
         }
     }
 }

@@ -1,4 +1,3 @@
-using nTrackAnnotator.Entity;
 using System.Collections.Generic;
 
 namespace nTrackAnnotator.Entity
