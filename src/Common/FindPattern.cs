@@ -90,8 +90,9 @@ namespace nTrackAnnotator.Common
                                     // repeat and the mismatching character that begins the
                                     // pattern, e.g. "AA" and "A" keep "AA" for "AAT".
                                     string tail = temp.ToString() + ch;
-                                    index = Enumerable.Range(1, tail.Length).Select(k => tail.Substring(k)).First(t => pattern.StartsWith(t, StringComparison.Ordinal)).Length;
-                                    temp = new StringBuilder(tail.Substring(tail.Length - index));
+                                    string restart = Enumerable.Range(1, tail.Length).Select(k => tail.Substring(k)).First(t => pattern.StartsWith(t, StringComparison.Ordinal));
+                                    index = restart.Length;
+                                    temp = new StringBuilder(restart);
                                 }          
                             }
                         }
